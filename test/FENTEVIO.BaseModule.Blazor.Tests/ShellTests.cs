@@ -25,12 +25,14 @@ public class ShellTests : ModuleTestBase
 
         cut.FindComponent<MudToggleIconButton>().Find("button").Click();
         Assert.True(cut.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
-        cut.WaitForAssertion(() => JSInterop.VerifyInvoke("themeHelper.toggleTheme", 1));
+        Assert.True(SpinWait.SpinUntil(() => ThemeScriptCalls() == 1, TimeSpan.FromSeconds(5)));
 
         cut.FindComponent<MudToggleIconButton>().Find("button").Click();
         Assert.False(cut.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
-        cut.WaitForAssertion(() => JSInterop.VerifyInvoke("themeHelper.toggleTheme", 2));
+        Assert.True(SpinWait.SpinUntil(() => ThemeScriptCalls() == 2, TimeSpan.FromSeconds(5)));
     }
+
+    private int ThemeScriptCalls() => JSInterop.Invocations.Count(i => i.Identifier == "themeHelper.toggleTheme");
 
     [Fact]
     public void Menu_button_opens_and_closes_the_drawer_on_a_small_screen()
