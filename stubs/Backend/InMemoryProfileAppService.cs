@@ -9,7 +9,7 @@ using Volo.Abp.DependencyInjection;
 
 namespace Backend;
 
-[ExposeServices(typeof(IProfileAppService), typeof(IMudProfileAppService))]
+[ExposeServices(typeof(IProfileAppService), typeof(IMudProfileAppService), IncludeSelf = true)]
 public class InMemoryProfileAppService : IProfileAppService, IMudProfileAppService, ISingletonDependency
 {
     private readonly object _lock = new();
