@@ -1,6 +1,7 @@
 // Stand-in for CodeBeam.MudBlazor.Extensions (not served here): thin wrappers over MudBlazor's inputs.
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
@@ -48,12 +49,33 @@ public class MudSelectExtended<T> : ComponentBase
     [Parameter]
     public Func<T, string> ToStringFunc { get; set; }
 
+    /// <summary>
+    /// The shown item: the bound Value, else the last one the user chose.
+    /// </summary>
+    private T _selected;
+
+    public override Task SetParametersAsync(ParameterView parameters)
+    {
+        if (parameters.TryGetValue<T>(nameof(Value), out var value))
+        {
+            _selected = value;
+        }
+
+        return base.SetParametersAsync(parameters);
+    }
+
+    private Task OnValueChanged(T value)
+    {
+        _selected = value;
+        return ValueChanged.InvokeAsync(value);
+    }
+
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudSelect<T>>(0);
         builder.AddAttribute(1, "Label", Label);
-        builder.AddAttribute(2, "Value", Value);
-        builder.AddAttribute(3, "ValueChanged", ValueChanged);
+        builder.AddAttribute(2, "Value", _selected);
+        builder.AddAttribute(3, "ValueChanged", EventCallback.Factory.Create<T>(this, OnValueChanged));
         builder.AddAttribute(4, "ToStringFunc", ToStringFunc);
         builder.AddAttribute(5, "ChildContent", (RenderFragment)(items =>
         {

@@ -86,7 +86,9 @@ public class MenuItemPageTests : ModuleTestBase
         Assert.Contains(picker.Instance.ItemCollection, p => p.Name == "EasyAbp.Abp.DynamicMenu.MenuItem.Create");
 
         Input(cut, "Name").Change("A2");
-        await cut.InvokeAsync(() => picker.Instance.ValueChanged.InvokeAsync(picker.Instance.ItemCollection.First(p => p.Name == "AbpIdentity.Roles")));
+        var roles = picker.Instance.ItemCollection.First(p => p.Name == "AbpIdentity.Roles");
+        await cut.InvokeAsync(() => picker.FindComponent<MudSelect<PermissionGrantInfoDto>>().Instance.ValueChanged.InvokeAsync(roles));
+        Assert.Same(roles, picker.FindComponent<MudSelect<PermissionGrantInfoDto>>().Instance.Value);
         Button(cut, "Create").Click();
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "A2 A2", "A1 A1" }, TreeTexts(cut)));
