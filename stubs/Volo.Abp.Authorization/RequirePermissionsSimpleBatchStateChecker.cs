@@ -11,8 +11,6 @@ public class RequirePermissionsSimpleBatchStateChecker<TState>
 {
     private static readonly AsyncLocal<RequirePermissionsSimpleBatchStateChecker<TState>> CurrentChecker = new();
 
-    public static RequirePermissionsSimpleBatchStateChecker<TState> Current => CurrentChecker.Value;
-
     public static IDisposable Use(RequirePermissionsSimpleBatchStateChecker<TState> checker)
     {
         var previous = CurrentChecker.Value;

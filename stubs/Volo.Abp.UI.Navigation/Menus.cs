@@ -21,15 +21,12 @@ public static class DefaultMenuNames
 
 public class ApplicationMenu
 {
-    public ApplicationMenu(string name, string displayName = null)
+    public ApplicationMenu(string name)
     {
         Name = name;
-        DisplayName = displayName ?? name;
     }
 
     public string Name { get; }
-
-    public string DisplayName { get; set; }
 
     public List<ApplicationMenuItem> Items { get; } = new();
 
@@ -70,12 +67,6 @@ public class ApplicationMenuItem : IHasSimpleStateCheckers<ApplicationMenuItem>
     public List<ApplicationMenuItem> Items { get; } = new();
 
     public List<ISimpleStateChecker<ApplicationMenuItem>> StateCheckers { get; } = new();
-
-    public ApplicationMenuItem AddItem(ApplicationMenuItem item)
-    {
-        Items.Add(item);
-        return this;
-    }
 }
 
 public class MenuConfigurationContext

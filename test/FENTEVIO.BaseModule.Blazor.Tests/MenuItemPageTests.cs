@@ -163,7 +163,8 @@ public class MenuItemPageTests : ModuleTestBase
     public async Task Generate_shows_the_main_menu_and_Save_stores_what_is_new_under_its_parent()
     {
         await SeedAsync();
-        var reports = new ApplicationMenuItem("Reports", "Reports", order: 3000).AddItem(new ApplicationMenuItem("Sales", "Sales", "/sales"));
+        var reports = new ApplicationMenuItem("Reports", "Reports", order: 3000);
+        reports.Items.Add(new ApplicationMenuItem("Sales", "Sales", "/sales"));
         Get<IOptions<AbpNavigationOptions>>().Value.MenuContributors.Add(new ItemContributor(reports));
         var cut = RenderPage();
 
