@@ -120,7 +120,7 @@ public class MenuItemPageTests : ModuleTestBase
     }
 
     [Fact]
-    public async Task Edit_shows_the_item_with_its_permission_and_saves_or_cancels()
+    public async Task Edit_shows_the_item_with_its_permission_and_saves_or_cancels_and_reopens_after_an_outside_click()
     {
         await SeedAsync();
         var cut = RenderPage();
@@ -138,6 +138,15 @@ public class MenuItemPageTests : ModuleTestBase
         Button(cut, "Cancel", ".mud-dialog").Click();
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-dialog")));
         Assert.Equal("Alpha 2", (await StoredAsync("A")).DisplayName);
+
+        cut.FindAll("button[aria-label=Edit]")[1].Click();
+        cut.Find(".mud-dialog-container .mud-overlay").Click();
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-dialog")));
+        cut.FindAll("button[aria-label=Edit]")[0].Click();
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll(".mud-dialog")));
+        Input(cut, "Display name").Change("Beta");
+        Button(cut, "Save", ".mud-dialog").Click();
+        cut.WaitForAssertion(() => Assert.Equal("Beta", StoredAsync("B").Result.DisplayName));
     }
 
     [Fact]
