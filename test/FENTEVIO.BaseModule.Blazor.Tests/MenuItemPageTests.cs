@@ -58,17 +58,17 @@ public class MenuItemPageTests : ModuleTestBase
         var subMenuButtons = cut.FindComponents<MudIconButton>().Where(b => b.Instance.Icon == Icons.Material.Filled.List).ToList();
         Assert.Equal(2, subMenuButtons.Count);
 
-        subMenuButtons[1].Find("button").Click();
+        Fire(cut, () => subMenuButtons[1].Find("button").Click());
         Assert.EndsWith(Page + "/A", navigation.Uri);
 
         var subPage = Render<MenuItem>(p => p.Add(x => x.parentName, "A"));
         subPage.WaitForAssertion(() => Assert.Equal(new[] { "A1 A1" }, TreeTexts(subPage)));
-        subPage.FindComponents<MudIconButton>().Single(b => b.Instance.Icon == Icons.Material.Filled.ArrowBackIosNew).Find("button").Click();
+        Fire(subPage, () => subPage.FindComponents<MudIconButton>().Single(b => b.Instance.Icon == Icons.Material.Filled.ArrowBackIosNew).Find("button").Click());
         Assert.EndsWith(Page, navigation.Uri);
 
         var nestedPage = Render<MenuItem>(p => p.Add(x => x.parentName, "A1"));
         nestedPage.WaitForAssertion(() => Assert.Contains("A1", nestedPage.Find(".mud-treeview").TextContent));
-        nestedPage.FindComponents<MudIconButton>().Single(b => b.Instance.Icon == Icons.Material.Filled.ArrowBackIosNew).Find("button").Click();
+        Fire(nestedPage, () => nestedPage.FindComponents<MudIconButton>().Single(b => b.Instance.Icon == Icons.Material.Filled.ArrowBackIosNew).Find("button").Click());
         Assert.EndsWith(Page + "/A", navigation.Uri);
     }
 
@@ -78,18 +78,18 @@ public class MenuItemPageTests : ModuleTestBase
         await SeedAsync();
         var cut = RenderPage("A");
 
-        Button(cut, "Create New").Click();
+        Fire(cut, () => Button(cut, "Create New").Click());
         Assert.Equal("A", Input(cut, "Parent name").GetAttribute("value"));
         Assert.Equal("_self", Input(cut, "Target").GetAttribute("value"));
         var picker = cut.FindComponent<MudSelectExtended<PermissionGrantInfoDto>>();
         Assert.Contains(picker.Instance.ItemCollection, p => picker.Instance.ToStringFunc(p) == "User management[AbpIdentity.Users]");
         Assert.Contains(picker.Instance.ItemCollection, p => p.Name == "EasyAbp.Abp.DynamicMenu.MenuItem.Create");
 
-        Input(cut, "Name").Change("A2");
+        Fire(cut, () => Input(cut, "Name").Change("A2"));
         var roles = picker.Instance.ItemCollection.First(p => p.Name == "AbpIdentity.Roles");
         await cut.InvokeAsync(() => picker.FindComponent<MudSelect<PermissionGrantInfoDto>>().Instance.ValueChanged.InvokeAsync(roles));
         Assert.Same(roles, picker.FindComponent<MudSelect<PermissionGrantInfoDto>>().Instance.Value);
-        Button(cut, "Create").Click();
+        Fire(cut, () => Button(cut, "Create").Click());
 
         cut.WaitForAssertion(() => Assert.Equal(new[] { "A2 A2", "A1 A1" }, TreeTexts(cut)));
         var created = await StoredAsync("A2");
@@ -102,20 +102,20 @@ public class MenuItemPageTests : ModuleTestBase
     {
         await SeedAsync();
         var cut = RenderPage();
-        Button(cut, "Create New").Click();
+        Fire(cut, () => Button(cut, "Create New").Click());
 
-        Button(cut, "Create").Click();
+        Fire(cut, () => Button(cut, "Create").Click());
         cut.WaitForAssertion(() => Assert.Contains("The Name field is required.", cut.Markup));
         Assert.Equal(3, (await Store.GetMenuItemsAsync()).Count);
 
-        Input(cut, "Name").Change("B");
-        Button(cut, "Create").Click();
+        Fire(cut, () => Input(cut, "Name").Change("B"));
+        Fire(cut, () => Button(cut, "Create").Click());
         cut.WaitForAssertion(() => Assert.Contains("A menu item named 'B' already exists.", cut.Find(".mud-message-box").TextContent));
         Assert.Equal(3, (await Store.GetMenuItemsAsync()).Count);
 
-        Button(cut, "OK").Click();
-        Input(cut, "Name").Change("C");
-        Button(cut, "Create").Click();
+        Fire(cut, () => Button(cut, "OK").Click());
+        Fire(cut, () => Input(cut, "Name").Change("C"));
+        Fire(cut, () => Button(cut, "Create").Click());
         cut.WaitForAssertion(() => Assert.NotNull(StoredAsync("C").Result));
     }
 
@@ -125,27 +125,27 @@ public class MenuItemPageTests : ModuleTestBase
         await SeedAsync();
         var cut = RenderPage();
 
-        cut.FindAll("button[aria-label=Edit]")[1].Click();
+        Fire(cut, () => cut.FindAll("button[aria-label=Edit]")[1].Click());
         Assert.Equal("Alpha", Input(cut, "Display name").GetAttribute("value"));
         Assert.Equal("AbpIdentity.Users", cut.FindComponent<MudSelectExtended<PermissionGrantInfoDto>>().Instance.Value.Name);
-        Input(cut, "Display name").Change("Alpha 2");
-        Button(cut, "Save", ".mud-dialog").Click();
+        Fire(cut, () => Input(cut, "Display name").Change("Alpha 2"));
+        Fire(cut, () => Button(cut, "Save", ".mud-dialog").Click());
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-dialog")));
         Assert.Equal(("Alpha 2", "AbpIdentity.Users", 2), ((await StoredAsync("A")).DisplayName, (await StoredAsync("A")).Permission, (await StoredAsync("A")).Order));
 
-        cut.FindAll("button[aria-label=Edit]")[1].Click();
-        Input(cut, "Display name").Change("Discarded");
-        Button(cut, "Cancel", ".mud-dialog").Click();
+        Fire(cut, () => cut.FindAll("button[aria-label=Edit]")[1].Click());
+        Fire(cut, () => Input(cut, "Display name").Change("Discarded"));
+        Fire(cut, () => Button(cut, "Cancel", ".mud-dialog").Click());
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-dialog")));
         Assert.Equal("Alpha 2", (await StoredAsync("A")).DisplayName);
 
-        cut.FindAll("button[aria-label=Edit]")[1].Click();
-        cut.Find(".mud-dialog-container .mud-overlay").Click();
+        Fire(cut, () => cut.FindAll("button[aria-label=Edit]")[1].Click());
+        Fire(cut, () => cut.Find(".mud-dialog-container .mud-overlay").Click());
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-dialog")));
-        cut.FindAll("button[aria-label=Edit]")[0].Click();
+        Fire(cut, () => cut.FindAll("button[aria-label=Edit]")[0].Click());
         cut.WaitForAssertion(() => Assert.Single(cut.FindAll(".mud-dialog")));
-        Input(cut, "Display name").Change("Beta");
-        Button(cut, "Save", ".mud-dialog").Click();
+        Fire(cut, () => Input(cut, "Display name").Change("Beta"));
+        Fire(cut, () => Button(cut, "Save", ".mud-dialog").Click());
         cut.WaitForAssertion(() => Assert.Equal("Beta", StoredAsync("B").Result.DisplayName));
     }
 
@@ -155,15 +155,15 @@ public class MenuItemPageTests : ModuleTestBase
         await SeedAsync();
         var cut = RenderPage();
 
-        cut.FindAll("button[aria-label=Delete]")[1].Click();
+        Fire(cut, () => cut.FindAll("button[aria-label=Delete]")[1].Click());
         cut.WaitForAssertion(() => Assert.Contains("Menu item 'Alpha' will be deleted.", cut.Find(".mud-dialog").TextContent));
-        Button(cut, "No").Click();
+        Fire(cut, () => Button(cut, "No").Click());
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-dialog")));
         Assert.NotNull(await StoredAsync("A"));
 
-        cut.FindAll("button[aria-label=Delete]")[0].Click();
+        Fire(cut, () => cut.FindAll("button[aria-label=Delete]")[0].Click());
         cut.WaitForAssertion(() => Assert.Contains("Menu item 'B' will be deleted.", cut.Find(".mud-dialog").TextContent));
-        Button(cut, "Yes").Click();
+        Fire(cut, () => Button(cut, "Yes").Click());
         cut.WaitForAssertion(() => Assert.Equal(new[] { "A A", "A1 A1" }, TreeTexts(cut)));
         Assert.Null(await StoredAsync("B"));
     }
@@ -177,13 +177,13 @@ public class MenuItemPageTests : ModuleTestBase
         Get<IOptions<AbpNavigationOptions>>().Value.MenuContributors.Add(new ItemContributor(reports));
         var cut = RenderPage();
 
-        Button(cut, "Generate").Click();
+        Fire(cut, () => Button(cut, "Generate").Click());
         cut.WaitForAssertion(() => Assert.Equal(
             new[] { "B B", "A A", "A1 A1", "BaseModule BaseModule", "BaseModule.MenuItems BaseModule.MenuItems", "Reports Reports", "Sales Sales" },
             TreeTexts(cut)));
         Assert.Equal(3, (await Store.GetMenuItemsAsync()).Count);
 
-        Button(cut, "Save").Click();
+        Fire(cut, () => Button(cut, "Save").Click());
         cut.WaitForAssertion(() => Assert.Equal(7, Store.GetMenuItemsAsync().Result.Count));
         Assert.Equal("Reports", (await StoredAsync("Sales")).ParentName);
         Assert.Null((await StoredAsync("BaseModule")).ParentName);

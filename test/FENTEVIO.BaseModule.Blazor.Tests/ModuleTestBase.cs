@@ -70,4 +70,10 @@ public abstract class ModuleTestBase : BunitContext
     }
 
     protected T Get<T>() where T : notnull => ((IServiceProvider)Services).GetRequiredService<T>();
+
+    /// <summary>
+    /// Finds an element and fires its event in one dispatcher call: MudBlazor re-renders from its own tasks,
+    /// and a render between the two would replace the handler that the event reaches.
+    /// </summary>
+    protected static void Fire(IRenderedComponent<IComponent> cut, Action findAndFire) => cut.InvokeAsync(findAndFire).GetAwaiter().GetResult();
 }

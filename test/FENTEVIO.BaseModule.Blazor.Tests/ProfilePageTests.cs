@@ -38,7 +38,7 @@ public class ProfilePageTests : ModuleTestBase
     {
         string text = "";
         cut.WaitForAssertion(() => text = cut.Find(".mud-message-box").TextContent);
-        Button(cut, "OK").Click();
+        Fire(cut, () => Button(cut, "OK").Click());
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".mud-message-box")));
         return text;
     }
@@ -64,15 +64,15 @@ public class ProfilePageTests : ModuleTestBase
     {
         var cut = RenderPage();
 
-        Input(cut, "Name").Change("Jane");
-        Input(cut, "Phone number").Change("555");
-        Button(cut, "Save changes").Click();
+        Fire(cut, () => Input(cut, "Name").Change("Jane"));
+        Fire(cut, () => Input(cut, "Phone number").Change("555"));
+        Fire(cut, () => Button(cut, "Save changes").Click());
         cut.WaitForAssertion(() => Assert.Contains("Personal settings saved.", cut.Markup));
         var saved = await Profile.GetAsync();
         Assert.Equal(("Jane", "555", "admin"), (saved.Name, saved.PhoneNumber, saved.UserName));
 
-        Input(cut, "Surname").Change("Unsaved");
-        Button(cut, "Cancel").Click();
+        Fire(cut, () => Input(cut, "Surname").Change("Unsaved"));
+        Fire(cut, () => Button(cut, "Cancel").Click());
         cut.WaitForAssertion(() => Assert.Equal("User", Input(cut, "Surname").GetAttribute("value")));
         Assert.Equal("User", (await Profile.GetAsync()).Surname);
     }
@@ -81,13 +81,13 @@ public class ProfilePageTests : ModuleTestBase
     public async Task Change_password_follows_its_rules_and_shows_the_services_error()
     {
         var cut = RenderPage();
-        cut.FindAll(".mud-tab").Single(t => t.TextContent.Trim() == "Security").Click();
+        Fire(cut, () => cut.FindAll(".mud-tab").Single(t => t.TextContent.Trim() == "Security").Click());
         void Fill(string current, string next, string confirm)
         {
-            cut.FindComponents<MudPasswordField<string>>()[0].Find("input").Input(current);
-            cut.FindComponents<MudPasswordField<string>>()[1].Find("input").Change(next);
-            cut.FindComponents<MudPasswordField<string>>()[2].Find("input").Change(confirm);
-            Button(cut, "Save changes").Click();
+            Fire(cut, () => cut.FindComponents<MudPasswordField<string>>()[0].Find("input").Input(current));
+            Fire(cut, () => cut.FindComponents<MudPasswordField<string>>()[1].Find("input").Change(next));
+            Fire(cut, () => cut.FindComponents<MudPasswordField<string>>()[2].Find("input").Change(confirm));
+            Fire(cut, () => Button(cut, "Save changes").Click());
         }
 
         Fill("", "New1!", "New1!");
@@ -118,7 +118,7 @@ public class ProfilePageTests : ModuleTestBase
         cut.WaitForAssertion(() => Assert.Equal("data:image/jpeg;base64,AQID", Avatar(cut)));
         Assert.Equal(new byte[] { 1, 2, 3 }, await Profile.GetProfilePictureAsync());
 
-        Button(cut, "Delete avatar").Click();
+        Fire(cut, () => Button(cut, "Delete avatar").Click());
         cut.WaitForAssertion(() => Assert.Equal(DefaultAvatar, Avatar(cut)));
         Assert.Null(await Profile.GetProfilePictureAsync());
     }

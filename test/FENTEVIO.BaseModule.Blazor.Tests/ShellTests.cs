@@ -20,19 +20,19 @@ public class ShellTests : ModuleTestBase
     public void Dark_mode_toggle_flips_the_palette_and_calls_the_theme_script()
     {
         SetWindowWidth(1400);
+        var themeScript = JSInterop.SetupVoid("themeHelper.toggleTheme");
+        themeScript.SetVoidResult();
         var cut = RenderInLayout<Index>();
         Assert.IsType<BaseMainLayout>(cut.Instance);
 
         cut.FindComponent<MudToggleIconButton>().Find("button").Click();
         Assert.True(cut.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
-        Assert.True(SpinWait.SpinUntil(() => ThemeScriptCalls() == 1, TimeSpan.FromSeconds(5)));
+        Assert.True(SpinWait.SpinUntil(() => themeScript.Invocations.Count == 1, TimeSpan.FromSeconds(5)));
 
         cut.FindComponent<MudToggleIconButton>().Find("button").Click();
         Assert.False(cut.FindComponent<MudThemeProvider>().Instance.IsDarkMode);
-        Assert.True(SpinWait.SpinUntil(() => ThemeScriptCalls() == 2, TimeSpan.FromSeconds(5)));
+        Assert.True(SpinWait.SpinUntil(() => themeScript.Invocations.Count == 2, TimeSpan.FromSeconds(5)));
     }
-
-    private int ThemeScriptCalls() => JSInterop.Invocations.Count(i => i.Identifier == "themeHelper.toggleTheme");
 
     [Fact]
     public void Menu_button_opens_and_closes_the_drawer_on_a_small_screen()
