@@ -34,7 +34,7 @@ namespace FENTEVIO.BaseModule.Blazor
 
             var menus = new List<ApplicationMenu>();
 
-            foreach (var menuName in Options.MainMenuNames)
+            foreach (var menuName in menuNames)
             {
                 menus.Add(await GetAllInternalAsync(menuName).ConfigureAwait(false));
             }
@@ -64,6 +64,11 @@ namespace FENTEVIO.BaseModule.Blazor
 
                 var menuItems = new List<ApplicationMenuItem>();
                 GetAllMenuItems(menu, menuItems);
+                // Items whose state checkers (such as a required permission) disable them are removed,
+                // at every depth.
+                var states = await SimpleStateCheckerManager.IsEnabledAsync(menuItems.ToArray()).ConfigureAwait(false);
+                menu.Items.RemoveAll(item => !states[item]);
+                menuItems.ForEach(item => item.Items.RemoveAll(child => !states[child]));
             }
 
             // Normalization runs after every contributor, so it sees the items each of them added.

@@ -34,10 +34,12 @@ public class ShellTests : ModuleTestBase
         Assert.True(SpinWait.SpinUntil(() => themeScript.Invocations.Count == 2, TimeSpan.FromSeconds(5)));
     }
 
-    [Fact]
-    public void Menu_button_opens_and_closes_the_drawer_on_a_small_screen()
+    [Theory]
+    [InlineData(500)]
+    [InlineData(700)]
+    public void Menu_button_opens_and_closes_the_drawer_on_a_small_screen(int width)
     {
-        SetWindowWidth(500);
+        SetWindowWidth(width);
         var cut = RenderInLayout<Index>();
         var menuButton = cut.FindComponents<MudIconButton>().Single(b => b.Instance.Icon.Contains(SmallScreenMenuIcon));
         var drawer = cut.FindComponent<MudDrawer>();
@@ -68,11 +70,15 @@ public class ShellTests : ModuleTestBase
     }
 
     [Fact]
-    public async Task GetAllInternalAsync_gives_an_empty_Main_menu_for_no_names_and_else_every_item()
+    public async Task GetAllInternalAsync_gives_an_empty_Main_menu_for_no_names_and_else_the_enabled_items_of_the_given_menus()
     {
         var disabled = new ApplicationMenuItem("Disabled", "Disabled", "/disabled");
         disabled.StateCheckers.Add(new DisabledChecker());
+        var parent = new ApplicationMenuItem("Parent", "Parent", "/parent");
+        parent.Items.Add(new ApplicationMenuItem("DisabledChild", "DisabledChild", "/disabled-child"));
+        parent.Items[0].StateCheckers.Add(new DisabledChecker());
         Get<IOptions<AbpNavigationOptions>>().Value.MenuContributors.Add(new ItemContributor(disabled));
+        Get<IOptions<AbpNavigationOptions>>().Value.MenuContributors.Add(new ItemContributor(parent));
         var menuManager = Get<BaseMenuManager>();
 
         var empty = await menuManager.GetAllInternalAsync(Array.Empty<string>());
@@ -80,8 +86,13 @@ public class ShellTests : ModuleTestBase
         Assert.Empty(empty.Items);
 
         var all = await menuManager.GetAllInternalAsync(new[] { StandardMenus.Main });
-        Assert.Equal(new[] { "BaseModule", "BaseModule.MenuItems", "Disabled" }, all.Items.Select(i => i.Name));
+        Assert.Equal(new[] { "BaseModule", "BaseModule.MenuItems", "Parent" }, all.Items.Select(i => i.Name));
+        Assert.Empty(all.Items[2].Items);
         Assert.DoesNotContain((await menuManager.GetMainMenuAsync()).Items, i => i.Name == "Disabled");
+
+        var other = await menuManager.GetAllInternalAsync(new[] { "Other" });
+        Assert.Equal("Other", other.Name);
+        Assert.Equal(new[] { "Parent" }, other.Items.Select(i => i.Name));
     }
 
     [Fact]

@@ -57,10 +57,9 @@ public partial class AccountManage : Volo.Abp.Account.Blazor.Pages.Account.Accou
         if (firstRender)
         {
             // The profile is loaded after the first render rather than in OnInitializedAsync.
-            // Until it arrives, the page renders from the empty models created there.
-            // ConfigureAwait(false) may resume off the renderer's context, so the re-render below
-            // goes through InvokeAsync.
-            await GetUserInformations().ConfigureAwait(false);
+            // Until it arrives, the page renders from the empty models created there. The load
+            // resumes on the renderer's context, so the models are replaced there.
+            await GetUserInformations();
             // A lifecycle method called after a render does not trigger another render by itself.
             // Without this call, the loaded name, roles, status and avatar would not appear until
             // the next UI event.
@@ -78,9 +77,9 @@ public partial class AccountManage : Volo.Abp.Account.Blazor.Pages.Account.Accou
     /// </summary>
     protected async Task GetUserInformations()
     {
-        var user = await MudProfileAppService.GetAsync().ConfigureAwait(false); ;
+        var user = await MudProfileAppService.GetAsync(); ;
 
-        await GetProfilePicture().ConfigureAwait(false);
+        await GetProfilePicture();
 
         // A new model replaces the one bound to the password fields, so any typed values are
         // dropped. HideOldPasswordInput is true only when the profile reports no password.
@@ -149,7 +148,7 @@ public partial class AccountManage : Volo.Abp.Account.Blazor.Pages.Account.Accou
     {
         // A null result means no picture is stored. In that case AvatarUrl keeps its current
         // value, and the default image is used while that value is empty.
-        byte[] part = await MudProfileAppService.GetProfilePictureAsync().ConfigureAwait(false);
+        byte[] part = await MudProfileAppService.GetProfilePictureAsync();
 
         if (part != null)
         {

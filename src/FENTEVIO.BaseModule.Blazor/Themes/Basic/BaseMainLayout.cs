@@ -138,10 +138,10 @@ namespace FENTEVIO.BaseModule.Blazor.Themes.Basic
             }));
             layout.CloseComponent();
 
-            // Small-screen drawer: hidden at SmAndUp, docked and opened or closed through
+            // Small-screen drawer: hidden at MdAndUp, docked and opened or closed through
             // _drawerOpen.
             layout.OpenComponent<MudHidden>(14);
-            layout.AddAttribute(15, "Breakpoint", Breakpoint.SmAndUp);
+            layout.AddAttribute(15, "Breakpoint", Breakpoint.MdAndUp);
             layout.AddAttribute(16, "ChildContent", (RenderFragment)(hidden =>
             {
                 hidden.OpenComponent<MudDrawer>(17);
@@ -219,7 +219,7 @@ namespace FENTEVIO.BaseModule.Blazor.Themes.Basic
             appBar.CloseComponent();
 
             appBar.OpenComponent<MudHidden>(16);
-            appBar.AddAttribute(17, "Breakpoint", Breakpoint.SmAndUp);
+            appBar.AddAttribute(17, "Breakpoint", Breakpoint.MdAndUp);
             appBar.AddAttribute(18, "ChildContent", (RenderFragment)(hidden =>
             {
                 // Uses 19 to 23, so the spacer after it is 24.
