@@ -148,13 +148,13 @@ public partial class AccountManage : Volo.Abp.Account.Blazor.Pages.Account.Accou
     {
         // A null result means no picture is stored. In that case AvatarUrl keeps its current
         // value, and the default image is used while that value is empty.
-        byte[] part = await MudProfileAppService.GetProfilePictureAsync();
+        byte[] picture = await MudProfileAppService.GetProfilePictureAsync();
 
-        if (part != null)
+        if (picture != null)
         {
             // The bytes are always labelled as JPEG in the data URL, whatever format was stored.
             // For example, the bytes {1,2,3} become "data:image/jpeg;base64,AQID".
-            AvatarUrl = string.Format("data:image/jpeg;base64,{0}", Convert.ToBase64String(part));
+            AvatarUrl = string.Format("data:image/jpeg;base64,{0}", Convert.ToBase64String(picture));
         }
     }
 

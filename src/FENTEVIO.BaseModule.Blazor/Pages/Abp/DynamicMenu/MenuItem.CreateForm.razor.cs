@@ -24,113 +24,113 @@ namespace FENTEVIO.BaseModule.Blazor.Pages.Abp.DynamicMenu;
             NewEntity.Permission = permission?.Name;
         }
 
-        private void BuildCreateFormFields(RenderTreeBuilder __builder4)
+        private void BuildCreateFormFields(RenderTreeBuilder builder)
         {
             // Each text field pairs Value with a ValueChanged callback that writes into NewEntity,
             // a manual two-way binding. Created with this as the receiver, the callback re-renders
             // the page after every edit, so NewEntity must already be non-null whenever this form
             // renders.
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(108);
-            __builder4.AddAttribute(109, "Label", (string)L["MenuItemParentName"]);
-            __builder4.AddAttribute(110, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.ParentName));
-            __builder4.AddAttribute(111, "Value", NewEntity.ParentName);
-            __builder4.AddAttribute(112, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.ParentName = __value));
-            __builder4.CloseComponent();
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(108);
+            builder.AddAttribute(109, "Label", (string)L["MenuItemParentName"]);
+            builder.AddAttribute(110, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.ParentName));
+            builder.AddAttribute(111, "Value", NewEntity.ParentName);
+            builder.AddAttribute(112, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.ParentName = value));
+            builder.CloseComponent();
             // The whitespace markup frames carry their own sequence numbers, so removing one
             // shifts nothing, but adding a field means choosing numbers that don't collide with
             // the ones that follow.
-            __builder4.AddMarkupContent(113, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(114);
-            __builder4.AddAttribute(115, "Label", (string)L["MenuItemName"]);
-            __builder4.AddAttribute(116, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Name));
-            __builder4.AddAttribute(117, "Value", NewEntity.Name);
-            __builder4.AddAttribute(118, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.Name = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(119, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(120);
-            __builder4.AddAttribute(121, "Label", (string)L["MenuItemDisplayName"]);
-            __builder4.AddAttribute(122, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.DisplayName));
-            __builder4.AddAttribute(123, "Value", NewEntity.DisplayName);
-            __builder4.AddAttribute(124, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.DisplayName = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(125, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(126);
-            __builder4.AddAttribute(127, "Label", (string)L["MenuItemUrl"]);
-            __builder4.AddAttribute(128, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Url));
-            __builder4.AddAttribute(129, "Value", NewEntity.Url);
-            __builder4.AddAttribute(130, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.Url = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(131, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(132);
-            __builder4.AddAttribute(133, "Label", (string)L["MenuItemUrlMvc"]);
-            __builder4.AddAttribute(134, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.UrlMvc));
-            __builder4.AddAttribute(135, "Value", NewEntity.UrlMvc);
-            __builder4.AddAttribute(136, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.UrlMvc = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(137, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(138);
-            __builder4.AddAttribute(139, "Label", (string)L["MenuItemUrlBlazor"]);
-            __builder4.AddAttribute(140, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.UrlBlazor));
-            __builder4.AddAttribute(141, "Value", NewEntity.UrlBlazor);
-            __builder4.AddAttribute(142, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.UrlBlazor = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(143, "\r\n                    ");
+            builder.AddMarkupContent(113, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(114);
+            builder.AddAttribute(115, "Label", (string)L["MenuItemName"]);
+            builder.AddAttribute(116, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Name));
+            builder.AddAttribute(117, "Value", NewEntity.Name);
+            builder.AddAttribute(118, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.Name = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(119, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(120);
+            builder.AddAttribute(121, "Label", (string)L["MenuItemDisplayName"]);
+            builder.AddAttribute(122, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.DisplayName));
+            builder.AddAttribute(123, "Value", NewEntity.DisplayName);
+            builder.AddAttribute(124, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.DisplayName = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(125, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(126);
+            builder.AddAttribute(127, "Label", (string)L["MenuItemUrl"]);
+            builder.AddAttribute(128, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Url));
+            builder.AddAttribute(129, "Value", NewEntity.Url);
+            builder.AddAttribute(130, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.Url = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(131, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(132);
+            builder.AddAttribute(133, "Label", (string)L["MenuItemUrlMvc"]);
+            builder.AddAttribute(134, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.UrlMvc));
+            builder.AddAttribute(135, "Value", NewEntity.UrlMvc);
+            builder.AddAttribute(136, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.UrlMvc = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(137, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(138);
+            builder.AddAttribute(139, "Label", (string)L["MenuItemUrlBlazor"]);
+            builder.AddAttribute(140, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.UrlBlazor));
+            builder.AddAttribute(141, "Value", NewEntity.UrlBlazor);
+            builder.AddAttribute(142, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.UrlBlazor = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(143, "\r\n                    ");
             // The permission picker has no Value or For binding, so its selection never flows back
             // through NewEntity directly. Only PermissionValueChanged receives the chosen item,
             // and any mapping onto the entity has to happen there.
-            __builder4.OpenComponent<MudExtensions.MudSelectExtended<PermissionGrantInfoDto>>(144);
+            builder.OpenComponent<MudExtensions.MudSelectExtended<PermissionGrantInfoDto>>(144);
             // The cast to ICollection requires PermissionGroups to implement that interface; a
             // type that only implements IEnumerable would fail this cast at render time.
-            __builder4.AddAttribute(145, "ItemCollection", (System.Collections.Generic.ICollection<PermissionGrantInfoDto>)PermissionGroups);
-            __builder4.AddAttribute(146, "SearchBox", true);
-            __builder4.AddAttribute(147, "Label", (string)L["MenuItemPermission"]);
-            __builder4.AddAttribute(148, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<PermissionGrantInfoDto>(this, PermissionValueChanged));
+            builder.AddAttribute(145, "ItemCollection", (System.Collections.Generic.ICollection<PermissionGrantInfoDto>)PermissionGroups);
+            builder.AddAttribute(146, "SearchBox", true);
+            builder.AddAttribute(147, "Label", (string)L["MenuItemPermission"]);
+            builder.AddAttribute(148, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<PermissionGrantInfoDto>(this, PermissionValueChanged));
             // Renders each item as its display name followed by its name in brackets, e.g.
             // "Users[AbpIdentity.Users]", so entries that share a display name stay
             // distinguishable in the search box. A null item, such as the cleared state, becomes
             // an empty string instead of throwing.
-            __builder4.AddAttribute(149, "ToStringFunc", (System.Func<PermissionGrantInfoDto, string>)((i) => i != null ? i.DisplayName + "[" + i.Name + "]" : ""));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(150, "\r\n                    ");
+            builder.AddAttribute(149, "ToStringFunc", (System.Func<PermissionGrantInfoDto, string>)((i) => i != null ? i.DisplayName + "[" + i.Name + "]" : ""));
+            builder.CloseComponent();
+            builder.AddMarkupContent(150, "\r\n                    ");
             // Order is bound as int?, so clearing the field stores null rather than 0; anything
             // reading Order must handle the missing value.
-            __builder4.OpenComponent<MudBlazor.MudTextField<int?>>(151);
-            __builder4.AddAttribute(152, "Label", (string)L["MenuItemOrder"]);
+            builder.OpenComponent<MudBlazor.MudTextField<int?>>(151);
+            builder.AddAttribute(152, "Label", (string)L["MenuItemOrder"]);
             // For points MudBlazor's validation at the property expression, so validation messages
             // attached to NewEntity.Order show under this field.
-            __builder4.AddAttribute(153, "For", (System.Linq.Expressions.Expression<Func<int?>>)(() => NewEntity.Order));
-            __builder4.AddAttribute(154, "Value", NewEntity.Order);
-            __builder4.AddAttribute(155, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int?>(this, __value => NewEntity.Order = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(156, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(157);
-            __builder4.AddAttribute(158, "Label", (string)L["MenuItemIcon"]);
-            __builder4.AddAttribute(159, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Icon));
-            __builder4.AddAttribute(160, "Value", NewEntity.Icon);
-            __builder4.AddAttribute(161, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.Icon = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(162, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(163);
-            __builder4.AddAttribute(164, "Label", (string)L["MenuItemTarget"]);
-            __builder4.AddAttribute(165, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Target));
-            __builder4.AddAttribute(166, "Value", NewEntity.Target);
-            __builder4.AddAttribute(167, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.Target = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(168, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(169);
+            builder.AddAttribute(153, "For", (System.Linq.Expressions.Expression<Func<int?>>)(() => NewEntity.Order));
+            builder.AddAttribute(154, "Value", NewEntity.Order);
+            builder.AddAttribute(155, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<int?>(this, value => NewEntity.Order = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(156, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(157);
+            builder.AddAttribute(158, "Label", (string)L["MenuItemIcon"]);
+            builder.AddAttribute(159, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Icon));
+            builder.AddAttribute(160, "Value", NewEntity.Icon);
+            builder.AddAttribute(161, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.Icon = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(162, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(163);
+            builder.AddAttribute(164, "Label", (string)L["MenuItemTarget"]);
+            builder.AddAttribute(165, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.Target));
+            builder.AddAttribute(166, "Value", NewEntity.Target);
+            builder.AddAttribute(167, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.Target = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(168, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(169);
             // The localization resource type name and the assembly name below it are entered as
             // separate free-text fields; nothing in this form checks that they are consistent.
-            __builder4.AddAttribute(170, "Label", (string)L["MenuItemLResourceTypeName"]);
-            __builder4.AddAttribute(171, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.LResourceTypeName));
-            __builder4.AddAttribute(172, "Value", NewEntity.LResourceTypeName);
-            __builder4.AddAttribute(173, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.LResourceTypeName = __value));
-            __builder4.CloseComponent();
-            __builder4.AddMarkupContent(174, "\r\n                    ");
-            __builder4.OpenComponent<MudBlazor.MudTextField<string>>(175);
-            __builder4.AddAttribute(176, "Label", (string)L["MenuItemLResourceTypeAssemblyName"]);
-            __builder4.AddAttribute(177, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.LResourceTypeAssemblyName));
-            __builder4.AddAttribute(178, "Value", NewEntity.LResourceTypeAssemblyName);
-            __builder4.AddAttribute(179, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => NewEntity.LResourceTypeAssemblyName = __value));
-            __builder4.CloseComponent();
+            builder.AddAttribute(170, "Label", (string)L["MenuItemLResourceTypeName"]);
+            builder.AddAttribute(171, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.LResourceTypeName));
+            builder.AddAttribute(172, "Value", NewEntity.LResourceTypeName);
+            builder.AddAttribute(173, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.LResourceTypeName = value));
+            builder.CloseComponent();
+            builder.AddMarkupContent(174, "\r\n                    ");
+            builder.OpenComponent<MudBlazor.MudTextField<string>>(175);
+            builder.AddAttribute(176, "Label", (string)L["MenuItemLResourceTypeAssemblyName"]);
+            builder.AddAttribute(177, "For", (System.Linq.Expressions.Expression<Func<string>>)(() => NewEntity.LResourceTypeAssemblyName));
+            builder.AddAttribute(178, "Value", NewEntity.LResourceTypeAssemblyName);
+            builder.AddAttribute(179, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, value => NewEntity.LResourceTypeAssemblyName = value));
+            builder.CloseComponent();
         }
     }
