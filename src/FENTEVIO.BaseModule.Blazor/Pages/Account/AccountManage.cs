@@ -77,7 +77,7 @@ public partial class AccountManage : Volo.Abp.Account.Blazor.Pages.Account.Accou
     /// </summary>
     protected async Task GetUserInformations()
     {
-        var user = await MudProfileAppService.GetAsync(); ;
+        var user = await MudProfileAppService.GetAsync();
 
         await GetProfilePicture();
 

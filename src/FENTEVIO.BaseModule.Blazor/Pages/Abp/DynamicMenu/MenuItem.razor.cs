@@ -79,13 +79,12 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     
     private async Task LoadMenus()
     {
-        var appService = AppService;
         // Loads at most 1000 top-level items sorted by Order; items beyond that limit do not
         // appear in the tree.
-        var result = await appService.GetListAsync(new GetMenuItemListInput() { ParentName = parentName, MaxResultCount = 1000, Sorting = "Order"}).ConfigureAwait(false);
+        var result = await AppService.GetListAsync(new GetMenuItemListInput() { ParentName = parentName, MaxResultCount = 1000, Sorting = "Order"}).ConfigureAwait(false);
         TreeItemDatas = result.Items.Select(x => GetTreeItemData(x)).ToList();
         backName = parentName == null ? null
-            : (await appService.GetMenuItemsAsync().ConfigureAwait(false)).FirstOrDefault(x => x.Name == parentName)?.ParentName;
+            : (await AppService.GetMenuItemsAsync().ConfigureAwait(false)).FirstOrDefault(x => x.Name == parentName)?.ParentName;
     }
     
     private TreeItemPresenter GetTreeItemData(MenuItemDto menuItemDto)
@@ -239,8 +238,6 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     
     MenuItemDto ToMenuItemDto(ApplicationMenuItem appMenuItem)
     {
-        // Only the first state checker is read, and the result is not copied into the DTO.
-        var state = appMenuItem.StateCheckers.FirstOrDefault();
         var menuItem = new MenuItemDto
         {
             Name = appMenuItem.Name, 
