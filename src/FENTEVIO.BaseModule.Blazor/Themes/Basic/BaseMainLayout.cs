@@ -266,7 +266,7 @@ namespace FENTEVIO.BaseModule.Blazor.Themes.Basic
             builder.OpenComponent<MudToggleIconButton>(sequence);
             builder.AddAttribute(sequence + 1, "Color", Color.Inherit);
             builder.AddAttribute(sequence + 2, "Size", Size.Medium);
-            builder.AddAttribute(sequence + 3, "ToggledSize", (Size?)Size.Medium);
+            builder.AddAttribute(sequence + 3, "ToggledSize", Size.Medium);
             builder.AddAttribute(sequence + 4, "Icon", "fas fa-moon");
             builder.AddAttribute(sequence + 5, "ToggledIcon", "fas fa-sun");
             builder.AddAttribute(sequence + 6, "Toggled", IsDarkMode);

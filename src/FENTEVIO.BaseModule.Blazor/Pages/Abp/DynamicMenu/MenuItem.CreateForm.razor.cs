@@ -79,9 +79,7 @@ namespace FENTEVIO.BaseModule.Blazor.Pages.Abp.DynamicMenu;
             // through NewEntity directly. Only PermissionValueChanged receives the chosen item,
             // and any mapping onto the entity has to happen there.
             builder.OpenComponent<MudExtensions.MudSelectExtended<PermissionGrantInfoDto>>(144);
-            // The cast to ICollection requires PermissionGroups to implement that interface; a
-            // type that only implements IEnumerable would fail this cast at render time.
-            builder.AddAttribute(145, "ItemCollection", (System.Collections.Generic.ICollection<PermissionGrantInfoDto>)PermissionGroups);
+            builder.AddAttribute(145, "ItemCollection", PermissionGroups);
             builder.AddAttribute(146, "SearchBox", true);
             builder.AddAttribute(147, "Label", (string)L["MenuItemPermission"]);
             builder.AddAttribute(148, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<PermissionGrantInfoDto>(this, PermissionValueChanged));

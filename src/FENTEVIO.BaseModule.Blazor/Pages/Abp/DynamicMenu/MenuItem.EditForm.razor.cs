@@ -1,7 +1,6 @@
 using EasyAbp.Abp.DynamicMenu.MenuItems;
 using EasyAbp.Abp.DynamicMenu.MenuItems.Dtos;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
 using MudExtensions;
@@ -78,12 +77,11 @@ namespace FENTEVIO.BaseModule.Blazor.Pages.Abp.DynamicMenu
             // The select uses 240–246, between the last address field (234–238) and the order
             // field at 248. Any new field needs its own unused range.
             builder.OpenComponent<MudSelectExtended<PermissionGrantInfoDto>>(240);
-            // The cast makes the value match the ItemCollection parameter type.
-            builder.AddAttribute(241, "ItemCollection", (ICollection<PermissionGrantInfoDto>)PermissionGroups);
+            builder.AddAttribute(241, "ItemCollection", PermissionGroups);
             builder.AddAttribute(242, "SearchBox", true);
             builder.AddAttribute(243, "Value", _selectPermission);
             builder.AddAttribute(244, "Label", (string)L["MenuItemPermission"]);
-            builder.AddAttribute(245, "ValueChanged", EventCallback.Factory.Create<PermissionGrantInfoDto>(this, new Action<PermissionGrantInfoDto>(OnPermissionChanged)));
+            builder.AddAttribute(245, "ValueChanged", EventCallback.Factory.Create<PermissionGrantInfoDto>(this, OnPermissionChanged));
             builder.AddAttribute(246, "ToStringFunc", new Func<PermissionGrantInfoDto, string>(PermissionToString));
             builder.CloseComponent();
 
@@ -107,7 +105,7 @@ namespace FENTEVIO.BaseModule.Blazor.Pages.Abp.DynamicMenu
             builder.AddAttribute(sequence + 2, "For", forExpression);
             builder.AddAttribute(sequence + 3, "Value", value);
             builder.AddAttribute(sequence + 4, "ValueChanged",
-                EventCallback.Factory.Create<TValue>(this, RuntimeHelpers.CreateInferredEventCallback(this, setValue, value)));
+                EventCallback.Factory.Create<TValue>(this, setValue));
             builder.CloseComponent();
         }
     }
