@@ -12,13 +12,6 @@ public static class StandardMenus
     public const string Main = "Main";
 }
 
-/// <summary>
-/// Holder of the framework's well-known menu item names; this module names none of them.
-/// </summary>
-public static class DefaultMenuNames
-{
-}
-
 public class ApplicationMenu
 {
     public ApplicationMenu(string name)

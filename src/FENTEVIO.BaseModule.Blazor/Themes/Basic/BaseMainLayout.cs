@@ -9,7 +9,6 @@ using Volo.Abp.AspNetCore.Components.Web.BasicTheme.Themes.Basic;
 using Volo.Abp.BlazoriseUI.Components;
 using Volo.Abp.DependencyInjection;
 using Volo.Abp.UI.Navigation;
-using static Volo.Abp.UI.Navigation.DefaultMenuNames;
 
 namespace FENTEVIO.BaseModule.Blazor.Themes.Basic
 {
